@@ -1,0 +1,8 @@
+/// <summary>
+/// The languages a Localization object has children for.
+/// </summary>
+public enum Lang
+{
+    En,
+    Ru
+}
