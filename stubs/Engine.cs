@@ -68,10 +68,11 @@ namespace UnityEngine
                 again = false;
                 foreach (MonoBehaviour b in Running(false))
                 {
+                    if (b.started || !b.enabled || !b.gameObject.activeInHierarchy) continue;
                     b.started = true;
                     again = true;
-                    object r = Invoke(b, FindMethod(b.GetType(), "Start", 0), null);
-                    if (r is IEnumerator routine) b.StartCoroutine(routine);
+                    MethodInfo m = FindMethod(b.GetType(), "Start", 0);
+                    if (m != null && Invoke(b, m, null) is IEnumerator routine) b.StartCoroutine(routine);
                 }
             }
             Call("Update");
