@@ -51,7 +51,7 @@ public class GameController : MonoBehaviour {
         Init();
         Time.timeScale = 1f;
         AudioListener.pause = false;
-        tutorial.SetActive(false);
+        tutorial.SetActive(tutorialMode);
 
         LoadVolumes();
 	}

@@ -19,7 +19,7 @@ public class MenuController : MonoBehaviour
     public Slider musicSlider;
     public Slider soundSlider;
     GUIMenuController guiMenuCtrl;
-    float soundVolume;
+    float soundVolume = 0.9f;
     float musicVolume = 0.9f;
 
     void Awake()

@@ -49,6 +49,7 @@ public class Scores : MonoBehaviour {
         GameObject main = GameObject.FindGameObjectWithTag("MAIN");
         guiCtrl = main.GetComponent<GUIController>();
         gameMode = main.GetComponent<CityBuilder>().gameMode;
+        tutorialMode = main.GetComponent<GameController>().tutorialMode;
         LoadScore();
     }
 
@@ -168,7 +169,7 @@ public class Scores : MonoBehaviour {
         // its check value. A score with no check value stored also counts as a mismatch.
         if (checkScoreTemp != null) {
             if (!checkScoreTemp.Equals(checkScore)) {
-                score = 0;
+                highscore = 0;
 
                 PlayerPrefs.SetFloat(scoreField, score);
                 PlayerPrefs.SetString(key, Utilities.Md5Sum(score.ToString()));

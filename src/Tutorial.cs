@@ -30,6 +30,7 @@ public class Tutorial: MonoBehaviour {
     StartCoroutine("ShowStepAccel");
     GameObject tutCtrl = GameObject.FindGameObjectWithTag("MAIN");
     inputCtrl = tutCtrl.GetComponent<InputController> ();
+    inputCtrl.SetTutorialMode(true);
     }
 
   IEnumerator ShowStepAccel() {

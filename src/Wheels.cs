@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class Wheels : MonoBehaviour
 {
@@ -6,12 +7,16 @@ public class Wheels : MonoBehaviour
 
     public GameObject wheelModel;
 
+    List<GameObject> placedWheels = new List<GameObject>();
+
     /// <summary>
-    /// Spawns a new wheel at each point on every OnBtnPart, whether it is true or false, so earlier
-    /// wheels are not replaced.
+    /// Removes the wheels this part placed before, then places one at each point when selected.
     /// </summary>
     void OnBtnPart(bool selected)
     {
+        foreach (GameObject w in placedWheels) { Destroy(w); }
+        placedWheels.Clear();
+        if (!selected) { return; }
         foreach (Transform p in attachmentPoints)
         {
             Vector3 rotate = p.GetComponent<WheelAttachmentPoint>().rotation;   
@@ -19,6 +24,7 @@ public class Wheels : MonoBehaviour
 
             GameObject wheel = Instantiate(wheelModel, p.position, q) as GameObject;
             wheel.transform.SetParent(p);
+            placedWheels.Add(wheel);
         }
     }
 }
