@@ -150,7 +150,6 @@ public static class Scenes
             original.originalPart = new[] { Add<MeshRenderer>(Obj("spoilerMesh" + p, part.transform, p == 0)).transform };
             original.colorSetting = colors;
             original.colorable = true;
-            original.attachmentPoint = new Transform[0];
         }
         CarPartCategory wheelParts = Category(tuning.transform, "Wheels", CarPartCategories.Wheels, 1);
         wheelParts.parts = new CommonPart[wheelModels.Length];
@@ -260,7 +259,6 @@ public static class Scenes
         menu.playLevel = "garage";
         menu.bundleIdentifier = "com.example.cityracing";
         menu.VkLink = "https://vk.com/example";
-        menu.FbLink = "";
         menu.music = new[] { GameObject.Find("MusicPlayer").GetComponent<AudioSource>() };
         menu.sound = new[] { GameObject.Find("SoundPlayer").GetComponent<AudioSource>() };
         (menu.musicSlider, menu.soundSlider) = (musicSlider, soundSlider);
@@ -415,7 +413,6 @@ public static class Scenes
             TrafficCar tc = Add<TrafficCar>(car);
             (tc.roadLine, tc.speed, tc.color) = (line, 9f, Palette);
             tc.colorableParts = new[] { Add<MeshRenderer>(Obj("body", car.transform)).transform };
-            tc.wheels = new GameObject[0];
         }
 
         city.offsetV3 = new Vector3(0f, 0f, 3 * BlockLength);

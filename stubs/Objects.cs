@@ -84,6 +84,11 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            // A script's public strings and arrays start empty, never null, as Unity serializes them.
+            if (c is MonoBehaviour)
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public))
+                    if (f.GetValue(c) == null && (f.FieldType == typeof(string) || f.FieldType.IsArray))
+                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : "");
             components.Add(c);
             Engine.components.Add(c);
             if (!Engine.building && activeInHierarchy) Engine.Wake(c);
