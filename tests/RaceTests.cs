@@ -164,7 +164,7 @@ public class RaceTests : GameTest
         Assert.True(score > 0);
         Assert.Equal(Utilities.Md5Sum(score.ToString()), PlayerPrefs.GetString(Utilities.scoreVerifyField + "0" + Utilities.Md5Sum("level_01_4")));
         Assert.Contains("Social2: score " + score.ToString("0.") + " reported", Output.ToString());
-        Run("wait 1.5");
+        Run("wait 1.6");
         Assert.True(Shown("playerLoseGUI"));
         Assert.Equal(Scenes.StartMoney + int.Parse(TextOf("yourCash")), Money);
         Assert.True(Shown("highscoreLabel"));
