@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -59,7 +58,6 @@ namespace UnityEngine
         {
             frame++;
             Time.deltaTime = seconds * Time.timeScale;
-            Input.down.Clear();
             Input.down.UnionWith(Input.pressed);
             Input.pressed.Clear();
 
@@ -281,20 +279,22 @@ namespace UnityEngine
 
         static void Physics()
         {
-            List<Collider> colliders = components.OfType<BoxCollider>()
-                .Where(c => c.enabled && c.gameObject.activeInHierarchy).Cast<Collider>().ToList();
+            List<BoxCollider> colliders = components.OfType<BoxCollider>()
+                .Where(c => c.enabled && c.gameObject.activeInHierarchy).ToList();
+            HashSet<Collider> live = new HashSet<Collider>(colliders);
+            bool[] body = colliders.Select(c => c.GetComponent<Rigidbody>() != null).ToArray();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    if (a.gameObject == b.gameObject || (!a.GetComponent<Rigidbody>() && !b.GetComponent<Rigidbody>())) continue;
-                    if (((BoxCollider)a).Overlaps((BoxCollider)b)) now.Add((a, b));
+                    BoxCollider a = colliders[i], b = colliders[j];
+                    if (a.gameObject == b.gameObject || (!body[i] && !body[j])) continue;
+                    if (a.Overlaps(b)) now.Add((a, b));
                 }
             foreach ((Collider a, Collider b) in now.Where(p => !touching.Contains(p)).ToList()) Contact(a, b, "Enter");
             // A pair that stops touching because a collider was turned off or removed sends nothing.
             foreach ((Collider a, Collider b) in touching.Where(p => !now.Contains(p)).ToList())
-                if (colliders.Contains(a) && colliders.Contains(b)) Contact(a, b, "Exit");
+                if (live.Contains(a) && live.Contains(b)) Contact(a, b, "Exit");
             touching.Clear();
             touching.UnionWith(now);
         }
