@@ -45,12 +45,15 @@ public static class Commands
         return !Engine.QuitRequested;
     }
 
+    // The game's scripts and the stand-ins' behaviours (Social2), looked up once.
+    static readonly Type[] Scripts = new[] { typeof(GameController).Assembly, typeof(Social2).Assembly }
+        .SelectMany(a => a.GetTypes()).Where(t => typeof(MonoBehaviour).IsAssignableFrom(t)).ToArray();
+
     // Type.Method [arg]: calls the public method on the active component of that type.
     static bool Press(string handler, string arg)
     {
         string[] parts = handler.Split('.');
-        Type type = parts.Length == 2 ? AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
-            .FirstOrDefault(t => t.Name == parts[0] && typeof(MonoBehaviour).IsAssignableFrom(t)) : null;
+        Type type = parts.Length == 2 ? Scripts.FirstOrDefault(t => t.Name == parts[0]) : null;
         UnityEngine.Object target = type == null ? null : UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault();
         if (target == null) { Console.WriteLine("No active " + parts[0] + " for " + handler); return false; }
         MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (arg == null ? 0 : 1));
