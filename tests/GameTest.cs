@@ -47,11 +47,11 @@ public abstract class GameTest : IDisposable
         foreach (string command in commands) Commands.Run(command);
     }
 
-    /// <summary>Runs frames until the named object shows, for at most the given seconds.</summary>
-    protected static bool WaitFor(string name, float seconds)
+    /// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
+    protected static bool WaitFor(Func<bool> condition, float seconds)
     {
-        for (float t = 0f; t < seconds && !Shown(name); t += 0.1f) Run("wait 0.1");
-        return Shown(name);
+        for (float t = 0f; t < seconds && !condition(); t += 0.1f) Run("wait 0.1");
+        return condition();
     }
 
     protected static GameObject Find(string name) => GameObject.Find(name);

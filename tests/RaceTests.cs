@@ -63,7 +63,7 @@ public class RaceTests : GameTest
         float z = spawned[0].transform.position.z;
         Run("wait 0.5");
         Assert.True(spawned[0].transform.position.z < z - 3f);
-        for (int i = 0; i < 100 && spawned.All(c => c.enabled); i++) Run("wait 0.1");
+        Assert.True(WaitFor(() => !spawned.All(c => c.enabled), 10));
         TrafficCar recycled = spawned.First(c => !c.enabled);
         Assert.True(recycled.transform.position.z < Car.transform.position.z - 10f);
         Assert.False(recycled.GetComponent<BoxCollider>().enabled);
@@ -110,13 +110,7 @@ public class RaceTests : GameTest
         Assert.True(Shown("highSpeed"));
         Assert.True(Shown("opposingLane"));
         Assert.True(float.Parse(TextOf("scoreCounter")) > 5);
-        bool overtaken = false;
-        for (int i = 0; i < 100 && !overtaken; i++)
-        {
-            Run("wait 0.1");
-            overtaken = Shown("floatingMessages(Clone)");
-        }
-        Assert.True(overtaken);
+        Assert.True(WaitFor(() => Shown("floatingMessages(Clone)"), 10));
     }
 
     [Theory]
@@ -157,7 +151,7 @@ public class RaceTests : GameTest
         Launch("level_01_4");
         for (int i = 0; i < 4; i++) Run("AdsManager.CacheAdsChartboost");
         Run("InputController.SetAccelerate true");
-        Assert.True(WaitFor("brokenGlass", 30));
+        Assert.True(WaitFor(() => Shown("brokenGlass"), 30));
         Assert.True(Car.GetComponent<AudioSource>().isPlaying);
         Assert.False(Shown("playerLoseGUI"));
         float score = PlayerPrefs.GetFloat("Score0level_01_4");
@@ -221,7 +215,7 @@ public class RaceTests : GameTest
         Launch("level_01_4");
         Assert.Equal(0f, PlayerPrefs.GetFloat("Score0level_01_4"));
         Run("InputController.SetAccelerate true");
-        Assert.True(WaitFor("playerLoseGUI", 30));
+        Assert.True(WaitFor(() => Shown("playerLoseGUI"), 30));
         Assert.InRange(PlayerPrefs.GetFloat("Score0level_01_4"), 1f, 1000f);
     }
 
