@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Draws a 0-100 stat bar; values are percentages of the bar width read in Start.
+/// Draws a 0-100 stat bar; values are percentages of the bar width, read when each mark is drawn.
 /// </summary>
 public class ConfigBar: MonoBehaviour {
 
@@ -13,12 +13,10 @@ public class ConfigBar: MonoBehaviour {
   public Image curValueImg;
   public Image nxtValueImg;
   Image barImg;
-  float width;
+  float width { get { return GetComponent<RectTransform>().sizeDelta.x; } }
 
   void Start() {
     barImg = this.GetComponent<Image>();
-    // width is 0 until Start runs, so Set calls made earlier place every mark at 0.
-    width = barImg.gameObject.GetComponent<RectTransform>().sizeDelta.x;
   }
 
   public void SetMaxValue(int value) {

@@ -5,7 +5,13 @@ using Xunit;
 
 public class GarageTests : GameTest
 {
-    static float Width(ConfigBar bar, Image image) => image.GetComponent<RectTransform>().sizeDelta.x;
+    /// <summary>The bar's max marker x, current width and next width.</summary>
+    static (float, float, float) Marks(string name)
+    {
+        ConfigBar bar = Find(name).GetComponent<ConfigBar>();
+        RectTransform Rect(Image image) => image.GetComponent<RectTransform>();
+        return (Rect(bar.maxValueImg).anchoredPosition.x, Rect(bar.curValueImg).sizeDelta.x, Rect(bar.nxtValueImg).sizeDelta.x);
+    }
 
     [Fact]
     public void BrowsingWrapsShowsLocksAndSelectsAndBackRestoresTheSavedCar()
@@ -162,16 +168,17 @@ public class GarageTests : GameTest
     public void AnUpgradeCostsItsPriceRaisesTheStatAndMovesTheBars()
     {
         OpenGarage();
-        Run("GarageController.OnBtnConfigMode", "TuningController.OnBtnUpgradeAcceleration");
+        Run("GarageController.OnBtnConfigMode");
+        Assert.Equal((80f, 50f, 60f), Marks("accelerationBar"));
+        Assert.Equal((120f, 60f, 80f), Marks("brakingBar"));
+        Assert.Equal((140f, 80f, 100f), Marks("handlingBar"));
+        Run("TuningController.OnBtnUpgradeAcceleration");
         Assert.Equal("50", TextOf("Price"));
         Run("TuningController.OnBtnAcceptUpgradeAcceleration");
         Assert.Equal(30, PlayerPrefs.GetInt("car0Speed"));
         Assert.Equal(Scenes.StartMoney - 50, Money);
         Assert.Equal("211", PlayerPrefs.GetString("InstalledUpgrades0"));
-        ConfigBar bar = Find("accelerationBar").GetComponent<ConfigBar>();
-        Assert.Equal(60f, Width(bar, bar.curValueImg));
-        Assert.Equal(70f, Width(bar, bar.nxtValueImg));
-        Assert.Equal(80f, bar.maxValueImg.GetComponent<RectTransform>().anchoredPosition.x);
+        Assert.Equal((80f, 60f, 70f), Marks("accelerationBar"));
     }
 
     [Fact]
