@@ -33,6 +33,13 @@ public static class Commands
                 Engine.PressKey(key);
                 Engine.Frame(FrameTime);
                 break;
+            case "close":
+                // A dialog's OK, cancel or close button, wired in the scene to the object's SetActive(false).
+                GameObject dialog = arg == null ? null : GameObject.Find(arg);
+                if (dialog == null) { Console.WriteLine("No active object " + arg + " to close"); return true; }
+                dialog.SetActive(false);
+                Engine.Frame(FrameTime);
+                break;
             case "tilt":
                 Engine.SetTilt(float.Parse(arg, CultureInfo.InvariantCulture));
                 Engine.Frame(FrameTime);

@@ -61,18 +61,7 @@ namespace UnityEngine
             Input.down.UnionWith(Input.pressed);
             Input.pressed.Clear();
 
-            for (bool again = true; again;)
-            {
-                again = false;
-                foreach (MonoBehaviour b in Running(false))
-                {
-                    if (b.started || !b.enabled || !b.gameObject.activeInHierarchy) continue;
-                    b.started = true;
-                    again = true;
-                    MethodInfo m = FindMethod(b.GetType(), "Start", 0);
-                    if (m != null && Invoke(b, m, null) is IEnumerator routine) b.StartCoroutine(routine);
-                }
-            }
+            StartPending();
             Call("Update");
             if (Time.timeScale > 0f) Physics();
             foreach (Coroutine c in coroutines.ToList())
@@ -92,6 +81,23 @@ namespace UnityEngine
                 pendingScene = null;
                 foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.keep).ToList()) DestroyNow(g);
                 Build(scene);
+            }
+        }
+
+        // Start for each active behaviour that has not started yet, and for those that these activate.
+        static void StartPending()
+        {
+            for (bool again = true; again;)
+            {
+                again = false;
+                foreach (MonoBehaviour b in Running(false))
+                {
+                    if (b.started || !b.enabled || !b.gameObject.activeInHierarchy) continue;
+                    b.started = true;
+                    again = true;
+                    MethodInfo m = FindMethod(b.GetType(), "Start", 0);
+                    if (m != null && Invoke(b, m, null) is IEnumerator routine) b.StartCoroutine(routine);
+                }
             }
         }
 
@@ -209,8 +215,15 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>Calls a public method as a UI control wired to it would; what it throws is printed as Unity's console does.</summary>
-        public static object Press(object target, MethodInfo method, object[] args) => Invoke(target, method, args);
+        /// <summary>
+        /// Calls a public method as a UI control wired to it would, after the Start of every object
+        /// that became active, as Unity's event system does; what it throws is printed as Unity's console does.
+        /// </summary>
+        public static object Press(object target, MethodInfo method, object[] args)
+        {
+            StartPending();
+            return Invoke(target, method, args);
+        }
 
         static void Report(Exception e)
         {

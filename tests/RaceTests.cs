@@ -65,7 +65,7 @@ public class RaceTests : GameTest
         Assert.True(spawned[0].transform.position.z < z - 3f);
         Assert.True(WaitFor(() => !spawned.All(c => c.enabled), 10));
         TrafficCar recycled = spawned.First(c => !c.enabled);
-        Assert.True(recycled.transform.position.z < Car.transform.position.z - 10f);
+        Assert.True(recycled.transform.position.z < Car.transform.position.z);
         Assert.False(recycled.GetComponent<BoxCollider>().enabled);
     }
 

@@ -52,4 +52,15 @@ public class TrackSelectTests : GameTest
         Run("SelectLevelCtrl.OnBtnBackInLevel", "wait 0.1");
         Assert.Equal("garage2", SceneManager.GetActiveScene().name);
     }
+
+    [Fact]
+    public void APressRightAfterASceneChangeFindsItStartedAndCloseHidesADialog()
+    {
+        Launch("garage2");
+        Run("MenuController.OnBtnPlay", "GarageController.OnBtnFrwd", "SelectLevelCtrl.OnBtnLevel 1");
+        Assert.True(Shown("dialogNoMoney"));
+        Run("close dialogNoMoney", "close dialogNoMoney");
+        Assert.False(Shown("dialogNoMoney"));
+        Assert.Equal(1, Count("No active object dialogNoMoney"));
+    }
 }
