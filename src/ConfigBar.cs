@@ -12,12 +12,7 @@ public class ConfigBar: MonoBehaviour {
   public Image maxValueImg;
   public Image curValueImg;
   public Image nxtValueImg;
-  Image barImg;
   float width { get { return GetComponent<RectTransform>().sizeDelta.x; } }
-
-  void Start() {
-    barImg = this.GetComponent<Image>();
-  }
 
   public void SetMaxValue(int value) {
     maxValue = value;
