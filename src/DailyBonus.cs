@@ -32,6 +32,7 @@ public class DailyBonus : MonoBehaviour {
 			PlayerPrefs.SetString("LastPlayTime", curTime.ToString());
 
 			guiMenuCtrl.dailyBonus.SetActive(true);
+			return;
 		}
 
 		Debug.Log(lastPlaytime);

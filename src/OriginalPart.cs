@@ -54,6 +54,11 @@ public class OriginalPart: MonoBehaviour {
     foreach (Transform part in originalPart) {
       if (part && part.gameObject.activeSelf) {
         PaintDetail(part);
+        foreach (Transform child in part) {
+          if (child.gameObject.activeSelf) {
+            PaintDetail(child);
+            }
+          }
         }
       }
     }

@@ -3,8 +3,8 @@ using UnityEngine;
 public class Patches : MonoBehaviour {
 
 	/// <summary>
-	/// Holds the build's version in the Inspector until Patch overwrites it with the saved one;
-	/// Start then stores that value back.
+	/// Holds the build's version in the Inspector; Start stores it once Patch has migrated older
+	/// saves.
 	/// </summary>
 	public int versionCode;
 	string scene01name = "level_01_4";
@@ -24,11 +24,11 @@ public class Patches : MonoBehaviour {
 		// recorded.
 		if(PlayerPrefs.HasKey("VersionCode"))
 		{
-			versionCode = PlayerPrefs.GetInt("VersionCode");
+			int savedVersionCode = PlayerPrefs.GetInt("VersionCode");
 			// Saves older than version 7 have scores without check hashes; this writes one per
 			// existing score, keyed by mode and the hash of the scene name, so those scores carry
 			// a hash like scores saved by newer builds.
-			if(versionCode < 7)
+			if(savedVersionCode < 7)
 			{
 				//apply patches
 

@@ -174,7 +174,7 @@ public class PlayerCar : MonoBehaviour {
         verticalLean = Mathf.Clamp(Mathf.Lerp(verticalLean, verticalLeanRate * chassisVerticalLean, Time.deltaTime * 5f), -3.0f, 3.0f);
         horizontalLean = Mathf.Clamp(Mathf.Lerp(horizontalLean, horizontalLeanRate * chassisHorizontalLean, Time.deltaTime * 5f), -5.0f, 5.0f);
 
-        Quaternion targetRotation = Quaternion.Euler(verticalLean, chassis.localRotation.y, horizontalLean);
+        Quaternion targetRotation = Quaternion.Euler(verticalLean, chassis.localEulerAngles.y, horizontalLean);
         chassis.localRotation = targetRotation;
     }
 

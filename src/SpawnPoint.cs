@@ -9,22 +9,26 @@ public class SpawnPoint : MonoBehaviour {
     [Range(0, 1)]
     public int part;
     public bool clear = true;
+    int carsInside;
 
     void OnTriggerEnter(Collider other) {
         if (other.gameObject.tag.Equals("TrafficCar")) {
-            // A point is blocked while a traffic car overlaps its trigger.
+            // A point is blocked while any traffic car overlaps its trigger.
+            carsInside++;
             clear = false;
         }
     }
 
     void OnTriggerExit(Collider other) {
         if (other.gameObject.tag.Equals("TrafficCar")) {
-            clear = true;
+            carsInside--;
+            clear = carsInside <= 0;
         }
     }
 
     public void ResetClear() {
         clear = true;
         used = false;
+        carsInside = 0;
     }
 }

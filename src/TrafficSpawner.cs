@@ -41,9 +41,10 @@ public class TrafficSpawner : MonoBehaviour {
             }
         }
 
-        // Throws when no free car is left for that lane, because Random.Range(0, 0) returns 0 on
-        // an empty list.
-        t = temps[Random.Range(0, temps.Count)];
+        // No car is returned when no free car is left for that lane.
+        if (temps.Count > 0) {
+            t = temps[Random.Range(0, temps.Count)];
+        }
 
         return t;
     }

@@ -87,6 +87,7 @@ public class TuningController : MonoBehaviour
         // Cleared so nothing from the previous car's colour setup carries over before LoadColor
         // finds the new one.
         colorSetting = null;
+        curCarTuning = null;
 
         // Получаем конфигурацию только текущей машины
         foreach (Transform t in curCar)

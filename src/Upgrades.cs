@@ -77,11 +77,11 @@ public class Upgrades : MonoBehaviour
             PlayerPrefs.SetInt(carId + "Speed", curSpeed);
         }
 
-        // Stored values outside min..max, for example after the limits were changed, drop back to
-        // the minimum and are saved again.
+        // Stored values outside min..max, for example after an upgrade step went past the max or
+        // the limits were changed, are brought back into min..max and saved again.
         if (curSpeed > maxSpeed || curSpeed < minSpeed)
         {
-            curSpeed = minSpeed;
+            curSpeed = Mathf.Clamp(curSpeed, minSpeed, maxSpeed);
             PlayerPrefs.SetInt(carId + "Speed", curSpeed);
         }
 
@@ -102,7 +102,7 @@ public class Upgrades : MonoBehaviour
 
         if (curHandling > maxHandling || curHandling < minHandling)
         {
-            curHandling = minHandling;
+            curHandling = Mathf.Clamp(curHandling, minHandling, maxHandling);
             PlayerPrefs.SetInt(carId + "Handling", curHandling);
         }
 
@@ -123,7 +123,7 @@ public class Upgrades : MonoBehaviour
 
         if(curBraking > maxBraking || curBraking < minBraking)
         {
-            curBraking = minBraking;
+            curBraking = Mathf.Clamp(curBraking, minBraking, maxBraking);
             PlayerPrefs.SetInt(carId + "Braking", curBraking);
         }
         

@@ -153,15 +153,31 @@ public class GarageTests : GameTest
         Run("GarageController.OnBtnPaintMode");
         Assert.True(Shown("colorBtn2"));
         Assert.False(Shown("colorBtn3"));
+        Renderer piece = new GameObject("spoilerPiece", typeof(MeshRenderer)).GetComponent<Renderer>();
+        piece.transform.SetParent(Find("spoilerMesh0").transform);
         Run("TuningController.OnBtnColor 1");
         ColorSetting colors = Find("car0").GetComponentInChildren<ColorSetting>();
         Assert.Equal(colors.carColors[1], colors.colorableParts[0].GetComponent<Renderer>().material.GetColor("_Color"));
         Assert.Equal(colors.carColors[1], Find("spoilerMesh0").GetComponent<Renderer>().material.GetColor("_Color"));
+        Assert.Equal(colors.carColors[1], piece.material.GetColor("_Color"));
         Run("GarageController.OnBtnBack");
         Assert.Equal(1, PlayerPrefs.GetInt("CarColor0"));
         Run("GarageController.OnBtnNext", "GarageController.OnBtnPaintMode");
         Assert.True(Shown("colorBtn3"));
         Assert.Equal(0, PlayerPrefs.GetInt("CarColor1"));
+    }
+
+    [Fact]
+    public void ACarWithoutTuningLeavesThePreviousCarsConfigAlone()
+    {
+        PlayerPrefs.SetInt("CarColor1", 2);
+        OpenGarage();
+        GameObject[] cars = Find("MAIN2").GetComponent<GarageController>().cars;
+        cars[1].transform.Cast<Transform>().First(t => t.name == "Tuning").tag = "Untagged";
+        Material body = cars[0].GetComponentInChildren<ColorSetting>().colorableParts[0].GetComponent<Renderer>().material;
+        Color before = body.GetColor("_Color");
+        Run("GarageController.OnBtnNext");
+        Assert.Equal(before, body.GetColor("_Color"));
     }
 
     [Fact]
@@ -201,6 +217,20 @@ public class GarageTests : GameTest
         Run("GarageController.OnBtnConfigMode", "TuningController.OnBtnUpgradeHandling");
         Assert.True(Shown("dialogNoMoney"));
         Assert.False(Shown("dialogUpgradeHandling"));
+    }
+
+    [Fact]
+    public void AnUpgradeStepPastTheMaxIsKeptAtTheMaxOnReload()
+    {
+        PlayerPrefs.SetInt("car0Speed", 38);
+        PlayerPrefs.SetInt("car0Braking", 55);
+        PlayerPrefs.SetInt("car0Handling", 65);
+        OpenGarage();
+        Run("GarageController.OnBtnConfigMode", "TuningController.OnBtnUpgradeAcceleration", "TuningController.OnBtnAcceptUpgradeAcceleration",
+            "TuningController.OnBtnUpgradeBraking", "TuningController.OnBtnAcceptUpgradeBraking",
+            "TuningController.OnBtnUpgradeHandling", "TuningController.OnBtnAcceptUpgradeHandling");
+        OpenGarage();
+        Assert.Equal((40, 60, 70), (PlayerPrefs.GetInt("car0Speed"), PlayerPrefs.GetInt("car0Braking"), PlayerPrefs.GetInt("car0Handling")));
     }
 
     [Fact]

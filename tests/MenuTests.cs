@@ -15,6 +15,7 @@ public class MenuTests : GameTest
         Launch("garage2");
         Assert.Equal(Utilities.Md5Sum(321.5f.ToString()), PlayerPrefs.GetString(Utilities.scoreVerifyField + "2" + Utilities.Md5Sum("level_03_1")));
         Assert.Equal(Utilities.Md5Sum("80"), PlayerPrefs.GetString(Utilities.scoreVerifyField + "0" + Utilities.Md5Sum("level_04")));
+        Assert.Equal(7, PlayerPrefs.GetInt("VersionCode"));
         Assert.Equal(Lang.Ru, Localizator.Instance.GetLang());
         Assert.Contains("AdColony: configured app-id with zones zone-interstitial, zone-rewarded", Output.ToString());
         Assert.Equal("garage2", SceneManager.GetActiveScene().name);

@@ -232,6 +232,6 @@ public class RaceTests : GameTest
         CityBuilder city = Find("MAIN").GetComponent<CityBuilder>();
         for (int i = 0; i < 5; i++) city.Build();
         Assert.Equal(6, Traffic.Count(c => c.enabled && c.roadLine == RoadLine.Right));
-        Assert.Throws<System.ArgumentOutOfRangeException>(() => pool.GetTrafficCar(RoadLine.Right));
+        Assert.Null(pool.GetTrafficCar(RoadLine.Right));
     }
 }
