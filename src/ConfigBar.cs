@@ -28,7 +28,7 @@ public class ConfigBar: MonoBehaviour {
     float markPos = width * curValue * 0.01f;
     // Current and next values change the image width, while the max value moves a marker.
     Vector3 pos = curValueImg.gameObject.GetComponent<RectTransform>().sizeDelta;
-    pos.x = (float)markPos;
+    pos.x = markPos;
     curValueImg.gameObject.GetComponent<RectTransform>().sizeDelta = pos;
     }
 
@@ -36,7 +36,7 @@ public class ConfigBar: MonoBehaviour {
     nxtValue = value;
     float markPos = width * nxtValue * 0.01f;
     Vector3 pos = nxtValueImg.gameObject.GetComponent<RectTransform>().sizeDelta;
-    pos.x = (float)markPos;
+    pos.x = markPos;
     nxtValueImg.gameObject.GetComponent<RectTransform>().sizeDelta = pos;
     }
   }

@@ -83,7 +83,7 @@ public class GUIController : MonoBehaviour {
     /// </summary>
     public void ShowFloatingMessage(string msg)
     {
-        GameObject message = (GameObject)Instantiate(floatingMessages, Vector3.zero, Quaternion.identity);
+        GameObject message = Instantiate(floatingMessages, Vector3.zero, Quaternion.identity);
         message.transform.SetParent(canvas.transform, false);
         message.GetComponent<Text>().text = msg;
     }

@@ -103,13 +103,13 @@ public class GameController : MonoBehaviour {
             selectedCar = PlayerPrefs.GetInt("SelectedCarIndex");
         }
 
-	    curCar = (Transform) Instantiate(cars[selectedCar], startPoint.position, startPoint.rotation);
+	    curCar = Instantiate(cars[selectedCar], startPoint.position, startPoint.rotation);
 
         if(nightLevel)
         {
            Transform attachmentPointFrontLights = curCar.GetComponent<PlayerCar>().attachmentPointFrontLight;
 
-           Transform newItem = (Transform)Instantiate(frontLightsPrefab,
+           Transform newItem = Instantiate(frontLightsPrefab,
                                                        attachmentPointFrontLights.position,
                                                        attachmentPointFrontLights.rotation);
 

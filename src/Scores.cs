@@ -54,8 +54,7 @@ public class Scores : MonoBehaviour {
     }
 
     public void SetPlayer(Transform _playerCar) {
-        Transform playerTransform = _playerCar;
-        playerCar = playerTransform.GetComponent<PlayerCar>();
+        playerCar = _playerCar.GetComponent<PlayerCar>();
     }
 
     void Update() {

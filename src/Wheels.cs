@@ -22,7 +22,7 @@ public class Wheels : MonoBehaviour
             Vector3 rotate = p.GetComponent<WheelAttachmentPoint>().rotation;   
             Quaternion q = Quaternion.Euler(rotate);
 
-            GameObject wheel = Instantiate(wheelModel, p.position, q) as GameObject;
+            GameObject wheel = Instantiate(wheelModel, p.position, q);
             wheel.transform.SetParent(p);
             placedWheels.Add(wheel);
         }
