@@ -63,14 +63,14 @@ public class CityBuilder : MonoBehaviour {
 
         // Spawners come from the block just before the moved one, wrapping to the last block when
         // the index is 0.
-        int trueBlockIndex = curIndexBlock-1;
+        int prevBlockIndex = curIndexBlock-1;
 
-        if(trueBlockIndex == -1)
+        if(prevBlockIndex == -1)
         {
-            trueBlockIndex = cityBlock.Length-1;
+            prevBlockIndex = cityBlock.Length-1;
         }
 
-        Transform oldBlock = physicsBlock[trueBlockIndex];
+        Transform oldBlock = physicsBlock[prevBlockIndex];
         spawners = oldBlock.GetComponentInChildren<Spawners>();
         spawners.ResetClearing();
     }

@@ -258,15 +258,15 @@ public class GarageController: MonoBehaviour {
     if (camViewTune) {
       if (tuneCam == camPoint3 || tuneCam == camPoint4) {
         // Only views 3 and 4 set podiumRotation, so the podium turns only for them.
-        float tempLerp = Mathf.LerpAngle(podium.transform.eulerAngles.y, podiumRotation.y, Time.deltaTime * 2);
-        podium.transform.eulerAngles = new Vector3(0, tempLerp, 0);
+        float podiumAngleY = Mathf.LerpAngle(podium.transform.eulerAngles.y, podiumRotation.y, Time.deltaTime * 2);
+        podium.transform.eulerAngles = new Vector3(0, podiumAngleY, 0);
         }
       // Frame-rate dependent easing: each frame covers deltaTime*5 of the remaining distance and
       // never quite arrives.
       cam.position = Vector3.Lerp(cam.position, tuneCam.position, Time.deltaTime * 5);
-      float tempLerp2 = Mathf.LerpAngle(cam.transform.eulerAngles.x, tuneCam.transform.eulerAngles.x, Time.deltaTime * 2);
-      float tempLerp3 = Mathf.LerpAngle(cam.transform.eulerAngles.y, tuneCam.transform.eulerAngles.y, Time.deltaTime * 2);
-      cam.transform.eulerAngles = new Vector3(tempLerp2, tempLerp3, 0);
+      float camAngleX = Mathf.LerpAngle(cam.transform.eulerAngles.x, tuneCam.transform.eulerAngles.x, Time.deltaTime * 2);
+      float camAngleY = Mathf.LerpAngle(cam.transform.eulerAngles.y, tuneCam.transform.eulerAngles.y, Time.deltaTime * 2);
+      cam.transform.eulerAngles = new Vector3(camAngleX, camAngleY, 0);
       }
     }
 

@@ -92,14 +92,14 @@ public class MenuController : MonoBehaviour
         garageController.CamView(1);
 
         // без корутины  OnBtnCarTuning() первый раз показывает кнопку приобретения другим машинам (структура ActivePosition имеет одинаковое значения для всех).
-        StartCoroutine("asdf");
+        StartCoroutine("ShowCarNextFrame");
     }
 
     /// <summary>
     /// Waits one frame so the garage is active before ShowCar. Without this, the first view shows
     /// the buy button for other cars too.
     /// </summary>
-    IEnumerator asdf()
+    IEnumerator ShowCarNextFrame()
     {
         yield return null;
         garageController.ShowCar();

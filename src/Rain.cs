@@ -9,15 +9,15 @@ public class Rain : MonoBehaviour {
     public Transform rain2;
     public Transform rain3;
     private int num;
-    private float index;
+    private float timer;
 
     void Start() {
     }
 
     void Update() {
-        // The first switch happens one frame after index passes 0.1, and a long frame still gives
+        // The first switch happens one frame after timer passes 0.1, and a long frame still gives
         // only one step.
-        if (index >= 0.1f) {
+        if (timer >= 0.1f) {
             switch (num) {
                 case 0:
                     rain1.gameObject.SetActive(true);
@@ -43,9 +43,9 @@ public class Rain : MonoBehaviour {
                 num = 0;
             }
 
-            index = 0;
+            timer = 0;
         }
 
-        index += Time.deltaTime;
+        timer += Time.deltaTime;
     }
 }

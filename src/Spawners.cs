@@ -85,11 +85,11 @@ public class Spawners : MonoBehaviour {
         // Throws if the current set is empty. A point that is taken leaves the lookup on the other
         // set, which spreads consecutive spawns.
         Transform t = leftSideSpawnPoints[Random.Range(0, leftSideSpawnPoints.Count)];
-        SpawnPoint center = t.GetComponent<SpawnPoint>();
+        SpawnPoint spawnPoint = t.GetComponent<SpawnPoint>();
 
-        if (center.clear && !center.used) {
+        if (spawnPoint.clear && !spawnPoint.used) {
             pos = t.position;
-            center.used = true;
+            spawnPoint.used = true;
 
             if (leftSideSpawnPoints == leftSideSpawnPoints1) {
                 leftSideSpawnPoints = leftSideSpawnPoints0;
@@ -105,11 +105,11 @@ public class Spawners : MonoBehaviour {
         Vector3 pos = new Vector3(0, 0, -100);
 
         Transform t = rightSideSpawnPoints[Random.Range(0, rightSideSpawnPoints.Count)];
-        SpawnPoint center = t.GetComponent<SpawnPoint>();
+        SpawnPoint spawnPoint = t.GetComponent<SpawnPoint>();
 
-        if (center.clear && !center.used) {
+        if (spawnPoint.clear && !spawnPoint.used) {
             pos = t.position;
-            center.used = true;
+            spawnPoint.used = true;
 
             if (rightSideSpawnPoints == rightSideSpawnPoints1) {
                 rightSideSpawnPoints = rightSideSpawnPoints0;

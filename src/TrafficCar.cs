@@ -113,15 +113,15 @@ public class TrafficCar : MonoBehaviour {
             _go.GetComponent<PlayerCar>().crashed = true;
 
             //De-parent all children to avoid jitter when Kinematic
-            Transform[] oldParents = new Transform[other.transform.childCount];
+            Transform[] children = new Transform[other.transform.childCount];
             int i = 0;
             foreach (Transform child in other.transform) {
-                oldParents[i] = child;
+                children[i] = child;
 
                 i++;
             }
 
-            foreach (Transform tr in oldParents) {
+            foreach (Transform tr in children) {
                 tr.parent = null;
             }
 
